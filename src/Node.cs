@@ -8,11 +8,11 @@ public partial class Node : Godot.Node
     {
         GD.Print("Bitchin'");
         Random rand = new Random();
-        int c = 3;
-        int a = 4;
+        int a = 3;
+        int b = 4;
         // Hypotenuse of the 3-4 right triangle: sqrt(9 + 16) = 5, printed as a double.
-        double b = Math.Sqrt(Math.Pow(c, 2) + Math.Pow(a, 2));
-        GD.Print(b);
+        double c = Math.Sqrt(Math.Pow(a, 2) + Math.Pow(b, 2));
+        GD.Print(c);
     }
 
     // Called every frame. 'delta' is the elapsed time since the previous frame.
